@@ -91,6 +91,7 @@ def serve_tcp():
     server.setsockopt(socket.SOL_SOCKET, socket.SO_REUSEADDR, 1)
     server.bind(("127.0.0.1", 9100))
     server.listen(4)
+    print("stand-in printer: 127.0.0.1:9100", flush=True)
     while True:
         client = server.accept()[0]
         threading.Thread(target=serve, args=(lambda: client.recv(65536), client.sendall), daemon=True).start()
@@ -101,6 +102,8 @@ def serve_pty(link):
     slave open too, so the master reads on when FontDirect closes and reopens the port."""
     master, slave = os.openpty()
     tty.setraw(slave)
+    if os.path.lexists(link):
+        os.unlink(link)
     os.symlink(os.ttyname(slave), link)
     links.append(link)
     print("stand-in printer: %s" % link, flush=True)
@@ -119,12 +122,9 @@ def stop(*args):
 signal.signal(signal.SIGTERM, stop)
 signal.signal(signal.SIGINT, stop)
 os.makedirs(USB_DIR, exist_ok=True)
-if os.path.lexists(os.path.join(USB_DIR, USB_NAME)):
-    os.unlink(os.path.join(USB_DIR, USB_NAME))
 serve_pty(os.path.join(USB_DIR, USB_NAME))
 if os.access("/dev", os.W_OK):
-    serve_pty(next("/dev/ttyUSB%d" % n for n in range(10, 100) if not os.path.lexists("/dev/ttyUSB%d" % n)))
+    serve_pty(next("/dev/ttyUSB%d" % n for n in range(10, 100) if not os.path.exists("/dev/ttyUSB%d" % n)))
 else:
     print("stand-in printer: no serial port (linking one into /dev needs root)", flush=True)
-print("stand-in printer: 127.0.0.1:9100", flush=True)
 serve_tcp()

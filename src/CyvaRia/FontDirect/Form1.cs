@@ -1196,7 +1196,9 @@ namespace CyvaRia.FontDirect
 
 		private void closeButton_Click(object sender, System.EventArgs e)
 		{
-			Application.Exit();
+			// Close rather than Application.Exit: under Mono, Exit disposes the form without raising
+			// FormClosed, which writes Fonts.def and saves the settings.
+			this.Close();
 		}
 
 		private void connectionCombo_SelectedIndexChanged(object sender, System.EventArgs e)
