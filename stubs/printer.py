@@ -107,10 +107,8 @@ def serve_pty(link):
     os.symlink(os.ttyname(slave), link)
     links.append(link)
     print("stand-in printer: %s" % link, flush=True)
-
-    def write(data):
-        os.write(master, data)
-    threading.Thread(target=serve, args=(lambda: os.read(master, 65536), write), daemon=True).start()
+    threading.Thread(target=serve, args=(lambda: os.read(master, 65536), lambda data: os.write(master, data)),
+                     daemon=True).start()
 
 
 def stop(*args):

@@ -22,7 +22,6 @@ namespace CyvaRia.FontDirect
                 CallerName = args[0];
             }
 
-            Application.EnableVisualStyles();
             Application.Run(new Form1());
         }
     }
