@@ -44,6 +44,8 @@ namespace CyvaRia.FontDirect
                     tcpClient.Close();
                 }
 
+                isConnected = false;
+
                 // IPAddress.None marks an unset address; no connect is attempted.
                 if (this.ipAddress.Equals(IPAddress.None))
                 {
@@ -61,9 +63,12 @@ namespace CyvaRia.FontDirect
                 if (!state.autoEvent.WaitOne(2000, false))
                 {
                     // On timeout the pending connect is left running and the client is not closed
-                    // here; the next Connect or Dispose closes it.
+                    // here; the next Connect or Dispose closes it. The event stays open for the
+                    // completion that is still to come.
                     return false;
                 }
+
+                state.autoEvent.Close();
 
                 // EndConnect rethrows a refused or failed connect, which the catch below reports.
                 tcpClient.EndConnect(r);

@@ -988,9 +988,10 @@ namespace CyvaRia.FontDirect
                     printer.CommSettings = settings;
 
                     stream.Close();
-                    file.Close();
                 }
             }
+
+            file.Close();
         }
 
         private void Form1_Shown(object sender, EventArgs e)
@@ -1233,6 +1234,8 @@ namespace CyvaRia.FontDirect
 
 			RefreshPrinterData();
 
+            UpdateDownloadButtonEnable();
+
             connectionButton.Enabled = connType == Printer.ConnectionType.Serial ||
                                      connType == Printer.ConnectionType.Ethernet;
 
@@ -1318,6 +1321,8 @@ namespace CyvaRia.FontDirect
                             printer.Connect(dialog.IPAddress))
                         {
                             RefreshPrinterData();
+
+                            UpdateDownloadButtonEnable();
                         }
                         break;
                     }

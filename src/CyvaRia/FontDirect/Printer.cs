@@ -169,8 +169,10 @@ namespace CyvaRia.FontDirect
 
             if (reply == null)
             {
-                // Nothing answered: the pipe is dropped, so the next call connects again.
+                // Nothing answered: the pipe is dropped, so the next call connects again, and no
+                // memory has free KB to download to.
                 pipe.Dispose();
+                freeMemory = new int[3];
                 progressBar.Value = 0;
                 return false;
             }

@@ -38,7 +38,7 @@ namespace CyvaRia.FontDirect
             // present devices exposing this interface are enumerated.
             Guid gClsid = new Guid("{0xa5dcbf10, 0x6530, 0x11d2, {0x90, 0x1f, 0x00, 0xc0, 0x4f, 0xb9, 0x51, 0xed}}");
             IntPtr hDevInfo = SetupDiGetClassDevs(ref gClsid, IntPtr.Zero, IntPtr.Zero, DIGCF_PRESENT | DIGCF_DEVICEINTERFACE);
-            if (hDevInfo.ToInt32() == INVALID_HANDLE_VALUE)
+            if (hDevInfo.ToInt64() == INVALID_HANDLE_VALUE)
                 return false;
 
             SP_DEVICE_INTERFACE_DATA deviceInterfaceData = new SP_DEVICE_INTERFACE_DATA();
