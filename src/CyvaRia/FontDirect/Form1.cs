@@ -1426,7 +1426,7 @@ namespace CyvaRia.FontDirect
             UpdateDownloadButtonEnable();
         }
 
-        // Creat the font definition file on a background thread
+        // Create the font definition file on a background thread
         private void CreateDefinitionFile(object status)
         {
             // status must be an IProgressCallback. End in the finally block closes the progress
@@ -1457,7 +1457,6 @@ namespace CyvaRia.FontDirect
                 progressWindow.SetText("Creating Font Definition File...");
                 progressWindow.Begin(0, totalFiles);
                 
-                step = 1;
                 // Fonts.def is written beside the executable and replaced on every close.
                 FileStream outStream = new FileStream(Path.GetDirectoryName(Application.ExecutablePath) + "\\Fonts.def",
                     FileMode.Create, FileAccess.Write);
